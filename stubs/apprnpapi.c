@@ -1,0 +1,268 @@
+/* Stand-in for the printer maker's native library APPRNPAPI, which can't be had here: it turns each
+   call of the sample's bindings into ESC/POS bytes and writes them to the port PrinterOpen opened.
+   stubs/Makefile builds it as bin/APPRNPAPI_x64.dll.so and bin/APPRNPAPI.dll.so. */
+#define _GNU_SOURCE
+#include <fcntl.h>
+#include <iconv.h>
+#include <netdb.h>
+#include <poll.h>
+#include <pthread.h>
+#include <stdint.h>
+#include <stdio.h>
+#include <stdlib.h>
+#include <string.h>
+#include <termios.h>
+#include <unistd.h>
+#include <sys/socket.h>
+
+#define _SUCCESS 0
+#define _CANNOT_OPEN -100
+#define _NOT_OPENED -101
+#define _CONNECT_ERROR -105
+#define _BAD_ARGUMENT -108
+#define _TEXT_ENCODING_ERROR -120
+#define _WRITE_ERROR -300
+#define _READ_ERROR -301
+#define _BC_DATA_ERROR -500
+#define _BC_NOT_SUPPORT -501
+#define WAIT_MS 500
+
+static int port = -1, print_width, char_set, inter_chr_set;
+static pthread_mutex_t lock = PTHREAD_RECURSIVE_MUTEX_INITIALIZER_NP;
+static __thread int write_failed;
+#define OPENED if (port < 0) return _NOT_OPENED
+#define OUT(v, lo, hi) ((v) < (lo) || (v) > (hi))
+
+static void put(const void *p, size_t n)
+{
+    pthread_mutex_lock(&lock);
+    for (ssize_t w; n > 0; n -= w, p = (const char *)p + w)
+        if ((w = write(port, p, n)) <= 0) { write_failed = 1; break; }
+    pthread_mutex_unlock(&lock);
+}
+
+/* The result of the writes since the last call. */
+static int sent(void)
+{
+    int failed = write_failed;
+    write_failed = 0;
+    return failed ? _WRITE_ERROR : _SUCCESS;
+}
+
+/* Reads up to n bytes, waiting ms for each part; all: go on until n bytes came. Returns the count. */
+static int get(void *p, int n, int ms, int all)
+{
+    int got = 0;
+    struct pollfd pf = { port, POLLIN, 0 };
+    for (ssize_t r; got < n && poll(&pf, 1, ms) > 0 && (r = read(port, (char *)p + got, n - got)) > 0; ) {
+        got += r;
+        if (!all) break;
+    }
+    return got;
+}
+
+int PrinterClose(void);
+
+static void reset(void)
+{
+    print_width = 576;
+    char_set = inter_chr_set = 0;
+}
+
+int PrinterOpen(int nInterface, const char *szPortName, int nBaudRate, int nDataBits, int nParity, int nStopBits)
+{
+    if (OUT(nInterface, 0, 5)) return _BAD_ARGUMENT;
+    if (port >= 0) PrinterClose();
+    reset();
+    if (nInterface == 3 || nInterface == 4) {
+        char service[16];
+        struct addrinfo *ai, hints = { .ai_socktype = SOCK_STREAM };
+        snprintf(service, sizeof service, "%d", nBaudRate);
+        if (getaddrinfo(szPortName, service, &hints, &ai)) return _CONNECT_ERROR;
+        port = socket(ai->ai_family, SOCK_STREAM, 0);
+        if (connect(port, ai->ai_addr, ai->ai_addrlen)) { close(port); port = -1; }
+        freeaddrinfo(ai);
+        return port < 0 ? _CONNECT_ERROR : _SUCCESS;
+    }
+    if ((port = open(szPortName, O_RDWR | O_CREAT | O_APPEND | O_NOCTTY, 0644)) < 0) return _CANNOT_OPEN;
+    struct termios t;
+    if (tcgetattr(port, &t) == 0) {
+        cfmakeraw(&t);
+        cfsetspeed(&t, nBaudRate);
+        t.c_cflag &= ~(CSIZE | PARENB | PARODD | CSTOPB);
+        t.c_cflag |= (nDataBits == 7 ? CS7 : CS8) | (nParity ? PARENB : 0) | (nParity == 1 ? PARODD : 0) | (nStopBits == 2 ? CSTOPB : 0);
+        tcsetattr(port, TCSANOW, &t);
+    }
+    return _SUCCESS;
+}
+
+int PrinterClose(void)
+{
+    OPENED;
+    close(port);
+    port = -1;
+    return _SUCCESS;
+}
+
+int InitializePrinter(void)
+{
+    OPENED;
+    reset();
+    put("\x1b@", 2);
+    return sent();
+}
+
+int GetPrinterCurrentStatus(void)
+{
+    OPENED;
+    unsigned char r[3], q[3] = { 0x10, 4, 1 };
+    pthread_mutex_lock(&lock);
+    int ok = 1;
+    for (int i = 0; i < 3 && ok; i++, q[2] *= 2) {
+        put(q, 3);
+        ok = get(r + i, 1, WAIT_MS, 1) == 1;
+    }
+    pthread_mutex_unlock(&lock);
+    if (sent() || !ok) return _READ_ERROR;
+    return (r[0] & 4 ? 0x10 : 0) | (r[1] & 4 ? 0x02 : 0) | (r[1] & 0x40 ? 0x20 : 0) | (r[2] & 0x60 ? 0x01 : 0);
+}
+
+static int text(const char *s, size_t n, int Alignment, int Attribute, int TextSize)
+{
+    if (OUT(Alignment, 0, 2) || Attribute & ~0x3f || TextSize & ~0x77) return _BAD_ARGUMENT;
+    int a = Attribute;
+    unsigned char c[] = { 0x1b, 'a', Alignment, 0x1b, 'M', a & 1 ? 1 : a & 0x10 ? 2 : 0, 0x1b, 'E', !!(a & 2),
+        0x1b, '-', (a & 6) == 6 ? 2 : !!(a & 4), 0x1d, 'B', !!(a & 8), 0x1b, '{', (a & 0xa) == 0xa, 0x1d, '!', TextSize };
+    put(c, sizeof c);
+    put(s, n);
+    for (size_t i = 5; i < sizeof c; i += 3) c[i] = 0;
+    put(c + 3, sizeof c - 3);
+    return sent();
+}
+
+int PrintText(const char *Data, int Alignment, int Attribute, int TextSize)
+{
+    OPENED;
+    return text(Data, strlen(Data), Alignment, Attribute, TextSize);
+}
+
+/* Converts the zero-terminated UTF-16 text s to code page to; returns a malloc'd string or NULL. */
+static char *convert(const uint16_t *s, const char *to, size_t *len)
+{
+    iconv_t cd = iconv_open(to, "UTF-16LE");
+    if (cd == (iconv_t)-1) return NULL;
+    size_t n = 0;
+    while (s[n]) n++;
+    size_t in = n * 2, out = n * 4 + 4;
+    char *src = (char *)s, *buf = malloc(out), *dst = buf;
+    if (iconv(cd, &src, &in, &dst, &out) == (size_t)-1) { free(buf); buf = NULL; }
+    else { *len = dst - buf; *dst = 0; }
+    iconv_close(cd);
+    return buf;
+}
+
+int PrintTextW(const uint16_t *Data, int Alignment, int Attribute, int TextSize, int lCodePage)
+{
+    OPENED;
+    char page[16];
+    size_t n;
+    snprintf(page, sizeof page, "CP%d", lCodePage);
+    char *s = convert(Data, page, &n);
+    if (!s) return _TEXT_ENCODING_ERROR;
+    int rc = text(s, n, Alignment, Attribute, TextSize);
+    free(s);
+    return rc;
+}
+
+int LineFeed(int nFeed)
+{
+    OPENED;
+    if (OUT(nFeed, 0, 255)) return _BAD_ARGUMENT;
+    unsigned char c[] = { 0x1b, 'd', nFeed };
+    put(c, 3);
+    return sent();
+}
+
+int CutPaper(void)
+{
+    OPENED;
+    put("\x1dV\x42\0", 4);
+    return sent();
+}
+
+static void align(int Alignment)
+{
+    unsigned char c[] = { 0x1b, 'a', Alignment };
+    put(c, 3);
+}
+
+int PrintBarcode(const char *Data, int Symbology, int Height, int Width, int Alignment, int TextPosition)
+{
+    OPENED;
+    static const char m[] = { 65, 66, 68, 67, 68, 67, 70, 71, 69, 72, 73 };
+    if (Symbology < 101 || Symbology > 111) return _BC_NOT_SUPPORT;
+    if (OUT(Height, 1, 255) || OUT(Width, 1, 255) || OUT(Alignment, 0, 2) || OUT(TextPosition, 0, 2)) return _BAD_ARGUMENT;
+    int sym = m[Symbology - 101], n = strlen(Data), code128 = sym == 73 && Data[0] != '{';
+    if (sym <= 68 || sym == 70) {
+        if (strspn(Data, "0123456789") != (size_t)n || n == 0 || (sym == 65 && OUT(n, 11, 12))
+            || (sym == 67 && OUT(n, 12, 13)) || (sym == 68 && OUT(n, 7, 8)) || (sym == 70 && n % 2))
+            return _BC_DATA_ERROR;
+    }
+    if (n == 0 || n + 2 * code128 > 255) return _BC_DATA_ERROR;
+    unsigned char c[] = { 0x1d, 'h', Height, 0x1d, 'w', Width, 0x1d, 'H', TextPosition,
+        0x1b, 'a', Alignment, 0x1d, 'k', sym, n + 2 * code128, '{', 'B' };
+    put(c, sizeof c - 2 + 2 * code128);
+    put(Data, n);
+    return sent();
+}
+
+/* Sends GS ( k pL pH cn fn m, then n bytes of p. */
+static void code2d(int cn, int fn, int m, const void *p, int n)
+{
+    unsigned char c[] = { 0x1d, '(', 'k', (n + 3) & 255, (n + 3) >> 8, cn, fn, m };
+    put(c, sizeof c);
+    put(p, n);
+}
+
+/* Stores the zero-terminated data in symbol cn, prints it and returns the result of the writes. */
+static int store_print(int cn, const char *Data)
+{
+    code2d(cn, 80, 48, Data, strlen(Data));
+    code2d(cn, 81, 48, NULL, 0);
+    return sent();
+}
+
+int PrintPDF417(const char *Data, int Type, int ColumnNumber, int RowNumber, int ModuleWidth, int ModuleHeight, int EccLevel, int Alignment)
+{
+    OPENED;
+    if (OUT(Type, 0x31, 0x32) || OUT(EccLevel, 0x30, 0x38) || OUT(Alignment, 0, 2)) return _BAD_ARGUMENT;
+    unsigned char ecc = EccLevel;
+    align(Alignment);
+    code2d(48, 65, ColumnNumber, NULL, 0);
+    code2d(48, 66, RowNumber, NULL, 0);
+    code2d(48, 67, ModuleWidth, NULL, 0);
+    code2d(48, 68, ModuleHeight, NULL, 0);
+    code2d(48, 69, 48, &ecc, 1);
+    code2d(48, 70, Type == 0x32, NULL, 0);
+    return store_print(48, Data);
+}
+
+int PrintQRCode(const char *Data, int Model, int ModuleSize, int EccLevel, int Alignment)
+{
+    OPENED;
+    if (OUT(Model, 0x31, 0x32) || OUT(EccLevel, 0x30, 0x33) || OUT(Alignment, 0, 2)) return _BAD_ARGUMENT;
+    align(Alignment);
+    code2d(49, 65, Model, "", 1);
+    code2d(49, 67, ModuleSize, NULL, 0);
+    code2d(49, 69, EccLevel, NULL, 0);
+    return store_print(49, Data);
+}
+
+int PrintDataMatrix(const char *Data, int ModuleSize, int Alignment)
+{
+    OPENED;
+    if (OUT(Alignment, 0, 2)) return _BAD_ARGUMENT;
+    align(Alignment);
+    code2d(54, 67, ModuleSize, NULL, 0);
+    return store_print(54, Data);
+}

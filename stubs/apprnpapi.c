@@ -16,29 +16,56 @@
 #include <sys/socket.h>
 
 #define _SUCCESS 0
+#define _READBUFFER_EMPTY -1
 #define _CANNOT_OPEN -100
 #define _NOT_OPENED -101
+#define _CREATE_ERROR -102
 #define _CONNECT_ERROR -105
 #define _BAD_ARGUMENT -108
+#define _COMPLETE_ERROR -111
+#define _NO_TRANSACTION_START -112
 #define _TEXT_ENCODING_ERROR -120
+#define _PAGE_MODE_ALREADY_IN -130
+#define _NOT_IN_PAGE_MODE -131
 #define _WRITE_ERROR -300
 #define _READ_ERROR -301
 #define _BC_DATA_ERROR -500
 #define _BC_NOT_SUPPORT -501
 #define WAIT_MS 500
 
-static int port = -1, print_width, char_set, inter_chr_set;
+static int port = -1, print_width, char_set, inter_chr_set, page_mode, holding;
+static unsigned char *held;
+static size_t held_length;
 static pthread_mutex_t lock = PTHREAD_RECURSIVE_MUTEX_INITIALIZER_NP;
 static __thread int write_failed;
 #define OPENED if (port < 0) return _NOT_OPENED
 #define OUT(v, lo, hi) ((v) < (lo) || (v) > (hi))
 
+/* Writes to the port at once. */
+static void out(const void *p, size_t n)
+{
+    for (ssize_t w; n > 0; n -= w, p = (const char *)p + w)
+        if ((w = write(port, p, n)) <= 0) { write_failed = 1; break; }
+}
+
+/* Writes to the port, or holds the bytes in memory while a transaction is open. */
 static void put(const void *p, size_t n)
 {
     pthread_mutex_lock(&lock);
-    for (ssize_t w; n > 0; n -= w, p = (const char *)p + w)
-        if ((w = write(port, p, n)) <= 0) { write_failed = 1; break; }
+    if (holding) {
+        held = realloc(held, held_length + n);
+        memcpy(held + held_length, p, n);
+        held_length += n;
+    } else
+        out(p, n);
     pthread_mutex_unlock(&lock);
+}
+
+/* Sends the command a b then n as one byte, or as two bytes low first when wide. */
+static void command(int a, int b, int n, int wide)
+{
+    unsigned char c[] = { a, b, n & 255, n >> 8 };
+    put(c, 3 + wide);
 }
 
 /* The result of the writes since the last call. */
@@ -62,11 +89,12 @@ static int get(void *p, int n, int ms, int all)
 }
 
 int PrinterClose(void);
+int BidiCancelCallBack(void);
 
 static void reset(void)
 {
     print_width = 576;
-    char_set = inter_chr_set = 0;
+    char_set = inter_chr_set = page_mode = 0;
 }
 
 int PrinterOpen(int nInterface, const char *szPortName, int nBaudRate, int nDataBits, int nParity, int nStopBits)
@@ -99,6 +127,8 @@ int PrinterOpen(int nInterface, const char *szPortName, int nBaudRate, int nData
 int PrinterClose(void)
 {
     OPENED;
+    BidiCancelCallBack();
+    holding = 0;
     close(port);
     port = -1;
     return _SUCCESS;
@@ -119,7 +149,7 @@ int GetPrinterCurrentStatus(void)
     pthread_mutex_lock(&lock);
     int ok = 1;
     for (int i = 0; i < 3 && ok; i++, q[2] *= 2) {
-        put(q, 3);
+        out(q, 3);
         ok = get(r + i, 1, WAIT_MS, 1) == 1;
     }
     pthread_mutex_unlock(&lock);
@@ -178,8 +208,7 @@ int LineFeed(int nFeed)
 {
     OPENED;
     if (OUT(nFeed, 0, 255)) return _BAD_ARGUMENT;
-    unsigned char c[] = { 0x1b, 'd', nFeed };
-    put(c, 3);
+    command(0x1b, 'd', nFeed, 0);
     return sent();
 }
 
@@ -188,12 +217,6 @@ int CutPaper(void)
     OPENED;
     put("\x1dV\x42\0", 4);
     return sent();
-}
-
-static void align(int Alignment)
-{
-    unsigned char c[] = { 0x1b, 'a', Alignment };
-    put(c, 3);
 }
 
 int PrintBarcode(const char *Data, int Symbology, int Height, int Width, int Alignment, int TextPosition)
@@ -237,7 +260,7 @@ int PrintPDF417(const char *Data, int Type, int ColumnNumber, int RowNumber, int
     OPENED;
     if (OUT(Type, 0x31, 0x32) || OUT(EccLevel, 0x30, 0x38) || OUT(Alignment, 0, 2)) return _BAD_ARGUMENT;
     unsigned char ecc = EccLevel;
-    align(Alignment);
+    command(0x1b, 'a', Alignment, 0);
     code2d(48, 65, ColumnNumber, NULL, 0);
     code2d(48, 66, RowNumber, NULL, 0);
     code2d(48, 67, ModuleWidth, NULL, 0);
@@ -251,7 +274,7 @@ int PrintQRCode(const char *Data, int Model, int ModuleSize, int EccLevel, int A
 {
     OPENED;
     if (OUT(Model, 0x31, 0x32) || OUT(EccLevel, 0x30, 0x33) || OUT(Alignment, 0, 2)) return _BAD_ARGUMENT;
-    align(Alignment);
+    command(0x1b, 'a', Alignment, 0);
     code2d(49, 65, Model, "", 1);
     code2d(49, 67, ModuleSize, NULL, 0);
     code2d(49, 69, EccLevel, NULL, 0);
@@ -262,7 +285,201 @@ int PrintDataMatrix(const char *Data, int ModuleSize, int Alignment)
 {
     OPENED;
     if (OUT(Alignment, 0, 2)) return _BAD_ARGUMENT;
-    align(Alignment);
+    command(0x1b, 'a', Alignment, 0);
     code2d(54, 67, ModuleSize, NULL, 0);
     return store_print(54, Data);
+}
+
+int SetCharacterSet(int Value)
+{
+    OPENED;
+    if (OUT(Value, 0, 255) && Value != 932 && Value != 936 && Value != 949 && Value != 950) return _BAD_ARGUMENT;
+    if (Value < 256) command(0x1b, 't', Value, 0);
+    else put("\x1c&", 2);
+    char_set = Value;
+    return sent();
+}
+
+int GetCharacterSet(void)
+{
+    OPENED;
+    return char_set;
+}
+
+int SetInterChrSet(int Value)
+{
+    OPENED;
+    if (OUT(Value, 0, 15)) return _BAD_ARGUMENT;
+    command(0x1b, 'R', Value, 0);
+    inter_chr_set = Value;
+    return sent();
+}
+
+int GetInterChrSet(void)
+{
+    OPENED;
+    return inter_chr_set;
+}
+
+int SetUpsideDown(int mode)
+{
+    OPENED;
+    if (OUT(mode, 0, 1)) return _BAD_ARGUMENT;
+    command(0x1b, '{', mode, 0);
+    return sent();
+}
+
+int SetLeftMargin(int margin)
+{
+    OPENED;
+    if (OUT(margin, 0, 65535)) return _BAD_ARGUMENT;
+    command(0x1d, 'L', margin, 1);
+    return sent();
+}
+
+int SetPrintWidth(int width)
+{
+    OPENED;
+    if (OUT(width, 1, 65535)) return _BAD_ARGUMENT;
+    command(0x1d, 'W', width, 1);
+    print_width = width;
+    return sent();
+}
+
+int DirectIO(const void *Data, unsigned uiWrite, unsigned char *pRequest, unsigned *uiRead)
+{
+    OPENED;
+    pthread_mutex_lock(&lock);
+    put(Data, uiWrite);
+    *uiRead = get(pRequest, *uiRead, WAIT_MS, 0);
+    pthread_mutex_unlock(&lock);
+    return sent();
+}
+
+int WriteBuff(const void *pBuffer, int nNumberOfBytesToWrite, int *lWritten)
+{
+    OPENED;
+    if (nNumberOfBytesToWrite < 0) return _BAD_ARGUMENT;
+    put(pBuffer, nNumberOfBytesToWrite);
+    int rc = sent();
+    *lWritten = rc ? 0 : nNumberOfBytesToWrite;
+    return rc;
+}
+
+int ReadBuff(void *pBuffer, int nNumberOfBytesToWrite, int *lReaded)
+{
+    OPENED;
+    pthread_mutex_lock(&lock);
+    *lReaded = get(pBuffer, nNumberOfBytesToWrite, WAIT_MS, 0);
+    pthread_mutex_unlock(&lock);
+    return *lReaded ? _SUCCESS : _READBUFFER_EMPTY;
+}
+
+int OpenDrawer(int pinNumber)
+{
+    OPENED;
+    if (OUT(pinNumber, 0, 1)) return _BAD_ARGUMENT;
+    unsigned char c[] = { 0x1b, 'p', pinNumber, 25, 250 };
+    put(c, 5);
+    return sent();
+}
+
+int SetPagemode(int64_t pageMode)
+{
+    OPENED;
+    if (OUT(pageMode, 0, 1)) return _BAD_ARGUMENT;
+    if (pageMode == page_mode) return pageMode ? _PAGE_MODE_ALREADY_IN : _NOT_IN_PAGE_MODE;
+    put(pageMode ? "\x1bL" : "\f", 2 - !pageMode);
+    page_mode = pageMode;
+    return sent();
+}
+
+int SetPagemodePrintArea(int x, int y, int width, int height)
+{
+    OPENED;
+    if (!page_mode) return _NOT_IN_PAGE_MODE;
+    unsigned char c[] = { 0x1b, 'W', x, x >> 8, y, y >> 8, width, width >> 8, height, height >> 8 };
+    put(c, sizeof c);
+    return sent();
+}
+
+int SetPagemodeDirection(int direction)
+{
+    OPENED;
+    if (!page_mode) return _NOT_IN_PAGE_MODE;
+    if (OUT(direction, 0, 3)) return _BAD_ARGUMENT;
+    command(0x1b, 'T', direction, 0);
+    return sent();
+}
+
+int SetPagemodePosition(int x, int y)
+{
+    OPENED;
+    if (!page_mode) return _NOT_IN_PAGE_MODE;
+    command(0x1b, '$', x, 1);
+    command(0x1d, '$', y, 1);
+    return sent();
+}
+
+static int (*callback)(int);
+static pthread_t watcher;
+static volatile int watching;
+
+/* Asks the status every 200 ms and hands it to the callback whenever it changes. */
+static void *watch(void *unused)
+{
+    for (int last = 1 << 30; watching; usleep(200000)) {
+        int status = GetPrinterCurrentStatus();
+        if (status != last) callback(last = status);
+    }
+    return NULL;
+}
+
+int BidiSetCallBack(int (*status)(int))
+{
+    OPENED;
+    BidiCancelCallBack();
+    callback = status;
+    watching = 1;
+    if (pthread_create(&watcher, NULL, watch, NULL) == 0) return _SUCCESS;
+    watching = 0;
+    return _CREATE_ERROR;
+}
+
+int BidiCancelCallBack(void)
+{
+    OPENED;
+    if (watching) {
+        watching = 0;
+        pthread_join(watcher, NULL);
+    }
+    return _SUCCESS;
+}
+
+int TransactionStart(void)
+{
+    OPENED;
+    holding = 1;
+    held_length = 0;
+    return _SUCCESS;
+}
+
+int TransactionEnd(int SendCompletedCheck, int Timeout)
+{
+    OPENED;
+    if (!holding) return _NO_TRANSACTION_START;
+    static unsigned checks;
+    unsigned char q[12] = "\x1d(H\x06\x00\x30\x30", r[7];
+    pthread_mutex_lock(&lock);
+    holding = 0;
+    out(held, held_length);
+    int rc = sent();
+    if (rc == _SUCCESS && SendCompletedCheck) {
+        snprintf((char *)q + 7, 5, "%04u", ++checks % 10000);
+        out(q, 11);
+        if (sent() || get(r, 7, Timeout, 1) != 7 || memcmp(r, "\x37\x22", 2) || memcmp(r + 2, q + 7, 5))
+            rc = _COMPLETE_ERROR;
+    }
+    pthread_mutex_unlock(&lock);
+    return rc;
 }

@@ -2,8 +2,11 @@
    call of the sample's bindings into ESC/POS bytes and writes them to the port PrinterOpen opened.
    stubs/Makefile builds it as bin/APPRNPAPI_x64.dll.so and bin/APPRNPAPI.dll.so. */
 #define _GNU_SOURCE
+#include <cairo.h>
+#include <gdk-pixbuf/gdk-pixbuf.h>
 #include <fcntl.h>
 #include <iconv.h>
+#include <math.h>
 #include <netdb.h>
 #include <poll.h>
 #include <pthread.h>
@@ -22,6 +25,7 @@
 #define _CREATE_ERROR -102
 #define _CONNECT_ERROR -105
 #define _BAD_ARGUMENT -108
+#define _BUFFER_ERROR -109
 #define _COMPLETE_ERROR -111
 #define _NO_TRANSACTION_START -112
 #define _TEXT_ENCODING_ERROR -120
@@ -29,11 +33,12 @@
 #define _NOT_IN_PAGE_MODE -131
 #define _WRITE_ERROR -300
 #define _READ_ERROR -301
+#define _BITMAPLOAD_ERROR -400
 #define _BC_DATA_ERROR -500
 #define _BC_NOT_SUPPORT -501
 #define WAIT_MS 500
 
-static int port = -1, print_width, char_set, inter_chr_set, page_mode, holding;
+static int port = -1, print_width = 576, char_set, inter_chr_set, page_mode, holding;
 static unsigned char *held;
 static size_t held_length;
 static pthread_mutex_t lock = PTHREAD_RECURSIVE_MUTEX_INITIALIZER_NP;
@@ -481,5 +486,137 @@ int TransactionEnd(int SendCompletedCheck, int Timeout)
             rc = _COMPLETE_ERROR;
     }
     pthread_mutex_unlock(&lock);
+    return rc;
+}
+
+/* Turns w x h luminances (0 black to 255 white) into GS v 0, black below level * 255 / 100, with
+   Floyd-Steinberg dithering when asked. Returns the malloc'd command; its length goes to *n. */
+static unsigned char *raster(int *lum, int w, int h, int level, int dither, size_t *n)
+{
+    int row = (w + 7) / 8, limit = level * 255 / 100;
+    unsigned char *c = calloc(*n = 8 + (size_t)row * h, 1);
+    memcpy(c, (unsigned char[]){ 0x1d, 'v', '0', 0, row, row >> 8, h, h >> 8 }, 8);
+    for (int y = 0; y < h; y++)
+        for (int x = 0; x < w; x++) {
+            int *v = lum + y * w + x, black = *v < limit, e = black ? *v : *v - 255;
+            if (black) c[8 + y * row + x / 8] |= 0x80 >> x % 8;
+            if (!dither) continue;
+            if (x + 1 < w) v[1] += e * 7 / 16;
+            if (y + 1 == h) continue;
+            if (x > 0) v[w - 1] += e * 3 / 16;
+            v[w] += e * 5 / 16;
+            if (x + 1 < w) v[w + 1] += e / 16;
+        }
+    return c;
+}
+
+/* Loads the image file, scales it to Width and makes it a GS v 0 command in *c. */
+static int bitmap(const char *FileName, int Width, int Level, int bDithering, unsigned char **c, size_t *n)
+{
+    if (OUT(Level, 0, 100) || (Width < 1 && Width != -1 && Width != -2)) return _BAD_ARGUMENT;
+    GdkPixbuf *image = gdk_pixbuf_new_from_file(FileName, NULL);
+    if (!image) return _BITMAPLOAD_ERROR;
+    int w = gdk_pixbuf_get_width(image), h = gdk_pixbuf_get_height(image);
+    int to = Width == -1 || Width > print_width ? print_width : Width == -2 ? MIN(w, print_width) : Width;
+    int to_h = MAX(1, h * to / w), stride, channels, alpha, *lum = malloc(sizeof(int) * to * to_h);
+    GdkPixbuf *scaled = gdk_pixbuf_scale_simple(image, to, to_h, GDK_INTERP_BILINEAR);
+    const guchar *pixels = gdk_pixbuf_read_pixels(scaled);
+    stride = gdk_pixbuf_get_rowstride(scaled), channels = gdk_pixbuf_get_n_channels(scaled), alpha = gdk_pixbuf_get_has_alpha(scaled);
+    for (int y = 0; y < to_h; y++)
+        for (int x = 0; x < to; x++) {
+            const guchar *p = pixels + y * stride + x * channels;
+            int v = (299 * p[0] + 587 * p[1] + 114 * p[2]) / 1000;
+            lum[y * to + x] = alpha ? 255 - (255 - v) * p[3] / 255 : v;
+        }
+    g_object_unref(image);
+    g_object_unref(scaled);
+    *c = raster(lum, to, to_h, Level, bDithering, n);
+    free(lum);
+    return _SUCCESS;
+}
+
+int PrintBitmap(const char *FileName, int Width, int Alignment, int Level, int bDithering)
+{
+    OPENED;
+    if (OUT(Alignment, 0, 2)) return _BAD_ARGUMENT;
+    unsigned char *c;
+    size_t n;
+    int rc = bitmap(FileName, Width, Level, bDithering, &c, &n);
+    if (rc) return rc;
+    command(0x1b, 'a', Alignment, 0);
+    put(c, n);
+    free(c);
+    return sent();
+}
+
+int GetPrintBitmapBuf(const char *FileName, int Width, int Level, int bDithering, unsigned char *pOutBuffer, unsigned cbBuf, unsigned *pcbNeeded)
+{
+    unsigned char *c;
+    size_t n;
+    int rc = bitmap(FileName, Width, Level, bDithering, &c, &n);
+    if (rc) return rc;
+    *pcbNeeded = n;
+    if (cbBuf < n) rc = _BUFFER_ERROR;
+    else memcpy(pOutBuffer, c, n);
+    free(c);
+    return rc;
+}
+
+/* Draws the UTF-8 text, lines split at \n, across the print width and sends it as a raster image. */
+static int text_image(const char *Data, const char *FontName, int Italic, int Bold, int Underline, int FontSize, int Alignment)
+{
+    if (OUT(Alignment, 0, 2) || FontSize < 1) return _BAD_ARGUMENT;
+    int lines = 1, w = print_width;
+    for (const char *p = Data; *p; p++) lines += *p == '\n';
+    cairo_surface_t *surface = cairo_image_surface_create(CAIRO_FORMAT_A8, w, lines * FontSize * 2);
+    cairo_t *cr = cairo_create(surface);
+    cairo_font_extents_t font;
+    cairo_text_extents_t extents;
+    cairo_select_font_face(cr, FontName, Italic ? CAIRO_FONT_SLANT_ITALIC : CAIRO_FONT_SLANT_NORMAL, Bold ? CAIRO_FONT_WEIGHT_BOLD : CAIRO_FONT_WEIGHT_NORMAL);
+    cairo_set_font_size(cr, FontSize);
+    cairo_font_extents(cr, &font);
+    char *text = strdup(Data), *line = text, *end;
+    for (int i = 0; i < lines; i++, line = end) {
+        double baseline = i * font.height + font.ascent;
+        if ((end = strchr(line, '\n'))) *end++ = 0;
+        cairo_text_extents(cr, line, &extents);
+        cairo_move_to(cr, (w - extents.x_advance) * Alignment / 2, baseline);
+        cairo_show_text(cr, line);
+        if (Underline) {
+            cairo_rectangle(cr, (w - extents.x_advance) * Alignment / 2, baseline + FontSize / 10.0, extents.x_advance, FontSize / 15.0 + 1);
+            cairo_fill(cr);
+        }
+    }
+    cairo_surface_flush(surface);
+    int h = MIN(ceil(lines * font.height), lines * FontSize * 2), stride = cairo_image_surface_get_stride(surface), *lum = malloc(sizeof(int) * w * h);
+    unsigned char *alpha = cairo_image_surface_get_data(surface);
+    for (int y = 0; y < h; y++)
+        for (int x = 0; x < w; x++)
+            lum[y * w + x] = 255 - alpha[y * stride + x];
+    size_t n;
+    unsigned char *c = raster(lum, w, h, 50, 0, &n);
+    put(c, n);
+    free(c);
+    free(lum);
+    free(text);
+    cairo_destroy(cr);
+    cairo_surface_destroy(surface);
+    return sent();
+}
+
+int PrintTextInImage(const char *Data, const char *FontName, int Italic, int Bold, int Underline, int FontSize, int Alignment)
+{
+    OPENED;
+    return text_image(Data, FontName, Italic, Bold, Underline, FontSize, Alignment);
+}
+
+int PrintTextInImageW(const uint16_t *Data, const uint16_t *FontName, int Italic, int Bold, int Underline, int FontSize, int Alignment)
+{
+    OPENED;
+    size_t n;
+    char *text = convert(Data, "UTF-8", &n), *font = convert(FontName, "UTF-8", &n);
+    int rc = text && font ? text_image(text, font, Italic, Bold, Underline, FontSize, Alignment) : _TEXT_ENCODING_ERROR;
+    free(text);
+    free(font);
     return rc;
 }

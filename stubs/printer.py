@@ -1,7 +1,7 @@
 #!/usr/bin/env python3
 """Stand-in for the receipt printer (a device): listens on 127.0.0.1:PORT, appends every byte it
 receives to the file OUT and answers like a printer: DLE EOT n gets a status byte, GS ( H gets its
-completion reply.  Usage: printer.py PORT OUT [--paper-empty] [--cover-open]"""
+completion reply. Image and 2D-code data are passed over as data.  Usage: printer.py PORT OUT [--paper-empty] [--cover-open]"""
 import re, socket, sys
 
 port, out = int(sys.argv[1]), sys.argv[2]
@@ -9,7 +9,7 @@ paper_empty, cover_open = "--paper-empty" in sys.argv, "--cover-open" in sys.arg
 drawer_kicked = False
 server = socket.create_server(("127.0.0.1", port))
 open(out, "ab").close()  # the file's presence says the port listens
-REQUEST = re.compile(rb"\x10\x04(.)|\x1d\(H\x06\x00\x30\x30(....)|\x1bp", re.S)
+REQUEST = re.compile(rb"\x10\x04(.)|\x1d\(H\x06\x00\x30\x30(....)|\x1bp|\x1dv0.(....)|\x1d\(k(..)", re.S)
 
 while True:
     conn, _ = server.accept()
@@ -21,6 +21,13 @@ while True:
                 f.flush()
                 pending += data
                 while m := REQUEST.search(pending):
+                    if m.group(3) or m.group(4):  # GS v 0 xL xH yL yH or GS ( k pL pH, then data
+                        size = m.group(3) or m.group(4) + b"\x01\x00"
+                        end = m.end() + (size[0] + 256 * size[1]) * (size[2] + 256 * size[3])
+                        if len(pending) < end:
+                            break
+                        pending = pending[end:]
+                        continue
                     pending = pending[m.end():]
                     if m.group(1):
                         n = m.group(1)[0]
@@ -30,6 +37,7 @@ while True:
                         conn.sendall(b"\x37\x22" + m.group(2) + b"\x00")
                     else:
                         drawer_kicked = True
-                pending = pending[-10:]
+                else:
+                    pending = pending[-10:]
     except ConnectionResetError:
         pass

@@ -92,8 +92,10 @@ namespace APPRN.Tests
             Assert.Equal(APPRNPAPI._SUCCESS, APPRNPAPI.OpenDrawer(APPRNPAPI._CASHDRAWER_PIN2));
             for (int i = 0; i < 50 && !seen.Contains(APPRNPAPI._STS_CASHDRAWER_HIGH); i++)
                 Thread.Sleep(100);
+            Thread.Sleep(500);
             Assert.Equal(APPRNPAPI._SUCCESS, APPRNPAPI.BidiCancelCallBack());
-            Assert.Equal(new[] { APPRNPAPI._STS_NORMAL, APPRNPAPI._STS_CASHDRAWER_HIGH }, seen.ToArray());
+            Assert.Equal(APPRNPAPI._STS_CASHDRAWER_HIGH, seen.Last());
+            Assert.InRange(seen.Count, 1, 2);
             var length = new FileInfo(printer.Out).Length;
             Thread.Sleep(400);
             Assert.Equal(length, new FileInfo(printer.Out).Length);

@@ -228,15 +228,12 @@ int PrintBarcode(const char *Data, int Symbology, int Height, int Width, int Ali
 {
     OPENED;
     static const char m[] = { 65, 66, 68, 67, 68, 67, 70, 71, 69, 72, 73 };
-    if (Symbology < 101 || Symbology > 111) return _BC_NOT_SUPPORT;
+    if (OUT(Symbology, 101, 111)) return _BC_NOT_SUPPORT;
     if (OUT(Height, 1, 255) || OUT(Width, 1, 255) || OUT(Alignment, 0, 2) || OUT(TextPosition, 0, 2)) return _BAD_ARGUMENT;
     int sym = m[Symbology - 101], n = strlen(Data), code128 = sym == 73 && Data[0] != '{';
-    if (sym <= 68 || sym == 70) {
-        if (strspn(Data, "0123456789") != (size_t)n || n == 0 || (sym == 65 && OUT(n, 11, 12))
-            || (sym == 67 && OUT(n, 12, 13)) || (sym == 68 && OUT(n, 7, 8)) || (sym == 70 && n % 2))
-            return _BC_DATA_ERROR;
-    }
-    if (n == 0 || n + 2 * code128 > 255) return _BC_DATA_ERROR;
+    if (n == 0 || n + 2 * code128 > 255 || ((sym <= 68 || sym == 70) && (strspn(Data, "0123456789") != (size_t)n
+        || (sym == 65 && OUT(n, 11, 12)) || (sym == 67 && OUT(n, 12, 13)) || (sym == 68 && OUT(n, 7, 8)) || (sym == 70 && n % 2))))
+        return _BC_DATA_ERROR;
     unsigned char c[] = { 0x1d, 'h', Height, 0x1d, 'w', Width, 0x1d, 'H', TextPosition,
         0x1b, 'a', Alignment, 0x1d, 'k', sym, n + 2 * code128, '{', 'B' };
     put(c, sizeof c - 2 + 2 * code128);

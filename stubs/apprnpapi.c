@@ -577,10 +577,11 @@ static int text_image(const char *Data, const char *FontName, int Italic, int Bo
         double baseline = i * font.height + font.ascent;
         if ((end = strchr(line, '\n'))) *end++ = 0;
         cairo_text_extents(cr, line, &extents);
-        cairo_move_to(cr, (w - extents.x_advance) * Alignment / 2, baseline);
+        double x = (w - extents.x_advance) * Alignment / 2;
+        cairo_move_to(cr, x, baseline);
         cairo_show_text(cr, line);
         if (Underline) {
-            cairo_rectangle(cr, (w - extents.x_advance) * Alignment / 2, baseline + FontSize / 10.0, extents.x_advance, FontSize / 15.0 + 1);
+            cairo_rectangle(cr, x, baseline + FontSize / 10.0, extents.x_advance, FontSize / 15.0 + 1);
             cairo_fill(cr);
         }
     }

@@ -565,7 +565,8 @@ static int text_image(const char *Data, const char *FontName, int Italic, int Bo
     if (OUT(Alignment, 0, 2) || FontSize < 1) return _BAD_ARGUMENT;
     int lines = 1, w = print_width;
     for (const char *p = Data; *p; p++) lines += *p == '\n';
-    cairo_surface_t *surface = cairo_image_surface_create(CAIRO_FORMAT_A8, w, lines * FontSize * 2);
+    int room = lines * FontSize * 2;
+    cairo_surface_t *surface = cairo_image_surface_create(CAIRO_FORMAT_A8, w, room);
     cairo_t *cr = cairo_create(surface);
     cairo_font_extents_t font;
     cairo_text_extents_t extents;
@@ -586,7 +587,7 @@ static int text_image(const char *Data, const char *FontName, int Italic, int Bo
         }
     }
     cairo_surface_flush(surface);
-    int h = MIN(ceil(lines * font.height), lines * FontSize * 2), stride = cairo_image_surface_get_stride(surface), *lum = malloc(sizeof(int) * w * h);
+    int h = MIN(ceil(lines * font.height), room), stride = cairo_image_surface_get_stride(surface), *lum = malloc(sizeof(int) * w * h);
     unsigned char *alpha = cairo_image_surface_get_data(surface);
     for (int y = 0; y < h; y++)
         for (int x = 0; x < w; x++)

@@ -368,11 +368,11 @@ int WriteBuff(const void *pBuffer, int nNumberOfBytesToWrite, int *lWritten)
     return rc;
 }
 
-int ReadBuff(void *pBuffer, int nNumberOfBytesToWrite, int *lReaded)
+int ReadBuff(void *pBuffer, int nNumberOfBytesToRead, int *lReaded)
 {
     OPENED;
     pthread_mutex_lock(&lock);
-    *lReaded = get(pBuffer, nNumberOfBytesToWrite, WAIT_MS, 0);
+    *lReaded = get(pBuffer, nNumberOfBytesToRead, WAIT_MS, 0);
     pthread_mutex_unlock(&lock);
     return *lReaded ? _SUCCESS : _READBUFFER_EMPTY;
 }

@@ -473,15 +473,15 @@ namespace APPRN_SamplePg
                 return APPRNPAPI_x86.WriteBuff(pBuffer, nNumberOfBytesToWrite, ref lWritten);
         }
         /// <summary>
-        /// The parameter called nNumberOfBytesToWrite is the read buffer capacity; lReaded returns
+        /// nNumberOfBytesToRead is the read buffer capacity; lReaded returns
         /// the number of bytes actually read.
         /// </summary>
-        public static int ReadBuff(byte[] pBuffer, int nNumberOfBytesToWrite, ref int lReaded)
+        public static int ReadBuff(byte[] pBuffer, int nNumberOfBytesToRead, ref int lReaded)
         {
             if (Is64Bit() == true)
-                return APPRNPAPI_x64.ReadBuff(pBuffer, nNumberOfBytesToWrite, ref lReaded);
+                return APPRNPAPI_x64.ReadBuff(pBuffer, nNumberOfBytesToRead, ref lReaded);
             else
-                return APPRNPAPI_x86.ReadBuff(pBuffer, nNumberOfBytesToWrite, ref lReaded);
+                return APPRNPAPI_x86.ReadBuff(pBuffer, nNumberOfBytesToRead, ref lReaded);
         }
         public static int OpenDrawer(int pinNumber)
         {

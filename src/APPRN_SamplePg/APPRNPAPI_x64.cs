@@ -61,7 +61,7 @@ namespace APPRN_SamplePg
         [DllImport("APPRNPAPI_x64.dll")]
         public static extern int WriteBuff(byte[] pBuffer, Int32 nNumberOfBytesToWrite, ref Int32 lWritten);
         [DllImport("APPRNPAPI_x64.dll")]
-        public static extern int ReadBuff(byte[] pBuffer, Int32 nNumberOfBytesToWrite, ref Int32 lReaded);
+        public static extern int ReadBuff(byte[] pBuffer, Int32 nNumberOfBytesToRead, ref Int32 lReaded);
         [DllImport("APPRNPAPI_x64.dll")]
         public static extern int OpenDrawer(Int32 pinNumber);
         [DllImport("APPRNPAPI_x64.dll")]

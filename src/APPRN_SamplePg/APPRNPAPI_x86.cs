@@ -105,7 +105,7 @@ namespace APPRN_SamplePg
         public static extern int WriteBuff(byte[] pBuffer, Int32 nNumberOfBytesToWrite, ref Int32 lWritten);
 
         [DllImport("APPRNPAPI.dll")]
-        public static extern int ReadBuff(byte[] pBuffer, Int32 nNumberOfBytesToWrite, ref Int32 lReaded);
+        public static extern int ReadBuff(byte[] pBuffer, Int32 nNumberOfBytesToRead, ref Int32 lReaded);
 
         /// <summary>
         /// Extension

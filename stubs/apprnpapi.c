@@ -437,11 +437,11 @@ static void *watch(void *unused)
     return NULL;
 }
 
-int BidiSetCallBack(int (*status)(int))
+int BidiSetCallBack(int (*callBack)(int))
 {
     OPENED;
     BidiCancelCallBack();
-    callback = status;
+    callback = callBack;
     watching = 1;
     if (pthread_create(&watcher, NULL, watch, NULL) == 0) return _SUCCESS;
     watching = 0;

@@ -521,12 +521,12 @@ namespace APPRN_SamplePg
             else
                 return APPRNPAPI_x86.SetPagemodePosition(x, y);
         }
-        public static int BidiSetCallBack(CallBackDelegate status)
+        public static int BidiSetCallBack(CallBackDelegate callBack)
         {
             if (Is64Bit() == true)
-                return APPRNPAPI_x64.BidiSetCallBack(status);
+                return APPRNPAPI_x64.BidiSetCallBack(callBack);
             else
-                return APPRNPAPI_x86.BidiSetCallBack(status);
+                return APPRNPAPI_x86.BidiSetCallBack(callBack);
         }
         public static int BidiCancelCallBack()
         {

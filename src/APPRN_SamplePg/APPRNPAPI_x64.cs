@@ -75,7 +75,7 @@ namespace APPRN_SamplePg
         [DllImport("APPRNPAPI_x64.dll")]
         public static extern int BidiCancelCallBack();
         [DllImport("APPRNPAPI_x64.dll")]
-        public static extern int BidiSetCallBack(APPRNPAPI.CallBackDelegate status);
+        public static extern int BidiSetCallBack(APPRNPAPI.CallBackDelegate callBack);
         [DllImport("APPRNPAPI_x64.dll")]
         public static extern int TransactionStart();
         [DllImport("APPRNPAPI_x64.dll")]

@@ -137,7 +137,7 @@ namespace APPRN_SamplePg
         /// keeps the delegate alive.
         /// </summary>
         [DllImport("APPRNPAPI.dll")]
-        public static extern int BidiSetCallBack(APPRNPAPI.CallBackDelegate status);
+        public static extern int BidiSetCallBack(APPRNPAPI.CallBackDelegate callBack);
 
         [DllImport("APPRNPAPI.dll")]
         public static extern int TransactionStart();

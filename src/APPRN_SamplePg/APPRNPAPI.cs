@@ -280,10 +280,7 @@ namespace APPRN_SamplePg
         /// </summary>
         public static bool Is64Bit()
         {
-            var rslt = true;
-            if (System.Environment.GetEnvironmentVariable("PROCESSOR_ARCHITECTURE") == "x86")
-                rslt = false;
-            return rslt;
+            return System.Environment.GetEnvironmentVariable("PROCESSOR_ARCHITECTURE") != "x86";
         }
         public static int PrinterOpen(int nInterface, string szPortName, int nBaudRate, int nDataBits, int nParity, int nStopBits)
         {

@@ -284,8 +284,6 @@ namespace APPRN_SamplePg
         }
         public static int PrinterOpen(int nInterface, string szPortName, int nBaudRate, int nDataBits, int nParity, int nStopBits)
         {
-            // Is64Bit reads the environment on every call; the answer cannot change during a run,
-            // so caching it would not alter behaviour.
             if(Is64Bit ()  == true)
                 return APPRNPAPI_x64.PrinterOpen(nInterface, szPortName, nBaudRate, nDataBits, nParity, nStopBits);
             else

@@ -50,10 +50,10 @@ namespace APPRN.Tests
             var file = Bmp();
             using var printer = new StandInPrinter();
             Assert.Equal(APPRNPAPI._SUCCESS, APPRNPAPI.PrintBitmap(file, APPRNPAPI._WIDTH_NONE, APPRNPAPI._ALIGNMENT_CENTER, 50, false));
-            Assert.Equal(APPRNPAPI._SUCCESS, APPRNPAPI.PrintBitmap(file, APPRNPAPI._WIDTH_NONE, 0, 50, true));
-            Assert.Equal(APPRNPAPI._SUCCESS, APPRNPAPI.PrintBitmap(file, 24, 0, 50, false));
+            Assert.Equal(APPRNPAPI._SUCCESS, APPRNPAPI.PrintBitmap(file, APPRNPAPI._WIDTH_NONE, APPRNPAPI._ALIGNMENT_LEFT, 50, true));
+            Assert.Equal(APPRNPAPI._SUCCESS, APPRNPAPI.PrintBitmap(file, 24, APPRNPAPI._ALIGNMENT_LEFT, 50, false));
             Assert.Equal(APPRNPAPI._SUCCESS, APPRNPAPI.SetPrintWidth(96));
-            Assert.Equal(APPRNPAPI._SUCCESS, APPRNPAPI.PrintBitmap(file, APPRNPAPI._WIDTH_FULL, 0, 50, false));
+            Assert.Equal(APPRNPAPI._SUCCESS, APPRNPAPI.PrintBitmap(file, APPRNPAPI._WIDTH_FULL, APPRNPAPI._ALIGNMENT_LEFT, 50, false));
             Assert.Equal(APPRNPAPI._BITMAPLOAD_ERROR, APPRNPAPI.PrintBitmap(Encoding.UTF8.GetBytes("/missing.bmp\0"), APPRNPAPI._WIDTH_NONE, 0, 50, false));
             Assert.Equal(APPRNPAPI._BAD_ARGUMENT, APPRNPAPI.PrintBitmap(file, APPRNPAPI._WIDTH_NONE, 0, 101, false));
             var received = printer.Received();

@@ -87,7 +87,7 @@ namespace APPRN.Tests
         {
             using var printer = new StandInPrinter();
             Assert.Equal(APPRNPAPI._SUCCESS, APPRNPAPI.PrintBarcode(Z("12345670"), APPRNPAPI._BCS_JAN8, 60, 2, APPRNPAPI._ALIGNMENT_CENTER, APPRNPAPI._BC_TEXT_ABOVE));
-            Assert.Equal(APPRNPAPI._SUCCESS, APPRNPAPI.PrintBarcode(Z("AB-12"), APPRNPAPI._BCS_CODE128, 50, 3, 0, APPRNPAPI._BC_TEXT_NONE));
+            Assert.Equal(APPRNPAPI._SUCCESS, APPRNPAPI.PrintBarcode(Z("AB-12"), APPRNPAPI._BCS_CODE128, 50, 3, APPRNPAPI._ALIGNMENT_LEFT, APPRNPAPI._BC_TEXT_NONE));
             Assert.Equal(APPRNPAPI._BC_DATA_ERROR, APPRNPAPI.PrintBarcode(Z("1234567A"), APPRNPAPI._BCS_EAN8, 60, 2, 0, 0));
             Assert.Equal(APPRNPAPI._BC_DATA_ERROR, APPRNPAPI.PrintBarcode(Z("12345"), APPRNPAPI._BCS_UPCA, 60, 2, 0, 0));
             Assert.Equal(APPRNPAPI._BC_DATA_ERROR, APPRNPAPI.PrintBarcode(Z("123"), APPRNPAPI._BCS_ITF, 60, 2, 0, 0));
@@ -100,9 +100,9 @@ namespace APPRN.Tests
         public void Two_dimensional_codes_are_set_stored_and_printed()
         {
             using var printer = new StandInPrinter();
-            Assert.Equal(APPRNPAPI._SUCCESS, APPRNPAPI.PrintPDF417(Z("P"), APPRNPAPI._PDF417_TYPE2, 4, 10, 3, 5, APPRNPAPI._PDF417_ECC_LEVEL_2, 1));
-            Assert.Equal(APPRNPAPI._SUCCESS, APPRNPAPI.PrintQRCode(Z("Q"), APPRNPAPI._QRCODE_MODEL2, 6, APPRNPAPI._QRCODE_ECC_LEVEL_H, 2));
-            Assert.Equal(APPRNPAPI._SUCCESS, APPRNPAPI.PrintDataMatrix(Z("D"), 4, 0));
+            Assert.Equal(APPRNPAPI._SUCCESS, APPRNPAPI.PrintPDF417(Z("P"), APPRNPAPI._PDF417_TYPE2, 4, 10, 3, 5, APPRNPAPI._PDF417_ECC_LEVEL_2, APPRNPAPI._ALIGNMENT_CENTER));
+            Assert.Equal(APPRNPAPI._SUCCESS, APPRNPAPI.PrintQRCode(Z("Q"), APPRNPAPI._QRCODE_MODEL2, 6, APPRNPAPI._QRCODE_ECC_LEVEL_H, APPRNPAPI._ALIGNMENT_RIGHT));
+            Assert.Equal(APPRNPAPI._SUCCESS, APPRNPAPI.PrintDataMatrix(Z("D"), 4, APPRNPAPI._ALIGNMENT_LEFT));
             Assert.Equal(APPRNPAPI._BAD_ARGUMENT, APPRNPAPI.PrintQRCode(Z("Q"), 0x33, 6, APPRNPAPI._QRCODE_ECC_LEVEL_H, 2));
             var k = "\u001d(k\u0003\u0000";
             Assert.StartsWith("\u001ba\u0001" + k + "0A\u0004" + k + "0B\u000a" + k + "0C\u0003" + k + "0D\u0005\u001d(k\u0004\u00000E02" + k + "0F\u0001"
